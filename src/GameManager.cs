@@ -41,6 +41,7 @@ public class GameManager : MonoBehaviour {
 
 	private void loadScene() {
 		loadingDialog.EnableWithAnimation();
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	public static float getAspectRatio() {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using selbevo.Promotion.CrossPromo;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using UnityEngine.UI;
@@ -11,7 +10,6 @@ using UnityEngine.SceneManagement;
 #if UNITY_ANDROID
 using GooglePlayGames;
 #endif
-using PlayFab.LeaderboardModels;
 
 public class GameOverMenuLogic : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EZCameraShake;
 
 
 public class Obstacle : MonoBehaviour

@@ -20,6 +20,7 @@ public class SharingManager : MonoBehaviour {
 	//the user just pressed the Share Button
 	private void OnShareWindow(){
 
+		VSSHARE.DOShareScreenshot(getShareText());
 		VSSHARE.DOCloseShareWindow();
 	}
 

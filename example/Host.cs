@@ -19,6 +19,7 @@ public static class Host
     {
         Engine.AddScene("Main", GameScene.Build);
         Engine.LoadScene("Main");
+        Engine.Frame();
     }
 
     public static void Execute(string line)
@@ -44,17 +45,17 @@ public static class Host
         }
     }
 
-    /// <summary>An active object by name, or any live object by the id that show prints.</summary>
+    /// <summary>An object by the id that show prints, or by name, active ones first (a button may call a hidden menu).</summary>
     public static GameObject Find(string nameOrId) =>
         int.TryParse(nameOrId, out int id)
             ? Engine.Objects.FirstOrDefault(g => g.GetInstanceID() == id)
-            : GameObject.Find(nameOrId);
+            : GameObject.Find(nameOrId) ?? Engine.Objects.FirstOrDefault(g => g.name == nameOrId);
 
     static void Call(string objectName, string target, string arg)
     {
         GameObject go = Find(objectName);
         string[] parts = target.Split('.');
-        Component c = go && go.activeInHierarchy ? go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == parts[0]) : null;
+        Component c = go ? go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == parts[0]) : null;
         MethodInfo m = c?.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
         if (m == null)
         {

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as a fresh install: the engine reset, the statics of the game and the stand-ins put
+/// back to their first values (the engine keeps statics across scenes, the test run across tests), then the start's
+/// scene built and its commands run as the example runs them.
+/// </summary>
+public abstract class GameTest
+{
+    static List<(FieldInfo field, object value)> firstValues;
+    protected readonly List<string> output = new List<string>();
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        foreach ((FieldInfo field, object value) in FirstValues()) field.SetValue(null, value);
+        Engine.Printer = output.Add;
+        Host.Start();
+    }
+
+    /// <summary>The static fields of plain values as a freshly loaded copy of the assemblies holds them.</summary>
+    static List<(FieldInfo, object)> FirstValues()
+    {
+        if (firstValues != null) return firstValues;
+        firstValues = new List<(FieldInfo, object)>();
+        var fresh = new AssemblyLoadContext("fresh", true);
+        foreach (Assembly live in new[] { typeof(Engine).Assembly, typeof(GameManager).Assembly })
+        {
+            Assembly copy = fresh.LoadFromAssemblyPath(live.Location);
+            foreach (Type type in copy.GetTypes().Where(t => !t.ContainsGenericParameters))
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    object value = f.GetValue(null);
+                    if (value != null && !(value is string) && !value.GetType().IsPrimitive && !value.GetType().IsEnum) continue;
+                    FieldInfo target = live.GetType(type.FullName)?.GetField(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (target != null) firstValues.Add((target, value));
+                }
+        }
+        return firstValues;
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string c in commands) Host.Execute(c);
+    }
+
+    protected static GameObject Find(string name) => Host.Find(name);
+    protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
+    protected static Player Player => Get<Player>("Player");
+    protected static bool Shown(string name) => GameObject.Find(name);
+
+    /// <summary>The active objects that carry a component of this type.</summary>
+    protected static List<T> Active<T>() where T : Component =>
+        Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();
+}

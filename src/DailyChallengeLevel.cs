@@ -24,10 +24,11 @@ public class DailyChallengeLevel : MonoBehaviour {
 	private const float SPINNING_CHANCE = 0.3f;
 	private const float FORCE_EXTRA_CHANCE = 0.1f;
 	private const float EXTRA_POINTS_CHANCE = 0.1f;
-	// Distance outside the path's radius, in reach of a leap. Obstacle.spawn clamps a daily white
-	// obstacle's distance outside the path to 40..60, so all of them are drawn at scale 1.5.
+	// Distance outside the path's radius, within a normal leap's height (8). Obstacle.spawn clamps
+	// a daily white obstacle's distance outside the path to 40..60, so all of them are drawn at
+	// scale 1.5.
 	private const float MIN_DISTANCE_OUTSIDE_PATH = 3f;
-	private const float MAX_DISTANCE_OUTSIDE_PATH = 10f;
+	private const float MAX_DISTANCE_OUTSIDE_PATH = 8f;
 	// A moving obstacle swings in and out by up to this much, at a phase speed in radians per frame.
 	private const float MIN_MOVEMENT_LENGTH = 0.5f;
 	private const float MAX_MOVEMENT_LENGTH = 2f;

@@ -10,8 +10,9 @@ public class GravityEffect : MonoBehaviour {
 
 	// Obstacles closer to the player than this are pulled in.
 	const float GRAVITY_RANGE = 12f;
-	// Speed of a pulled obstacle toward the player, in units per second.
-	const float PULL_SPEED = 20f;
+	// Speed of a pulled obstacle toward the player, in units per second: about twice the player's
+	// own speed round the path, so it catches up.
+	const float PULL_SPEED = 40f;
 
 	Player player;
 

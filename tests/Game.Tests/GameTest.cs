@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -21,12 +22,20 @@ public abstract class GameTest
     protected GameTest()
     {
         Engine.Reset();
-        foreach ((FieldInfo field, object value) in FirstValues()) field.SetValue(null, value);
+        foreach ((FieldInfo field, object value) in FirstValues())
+        {
+            object live = field.GetValue(null);
+            if (value is IEnumerable && !(value is string)) live?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(live, null);
+            else field.SetValue(null, value);
+        }
         Engine.Printer = output.Add;
         Host.Start();
     }
 
-    /// <summary>The static fields of plain values as a freshly loaded copy of the assemblies holds them.</summary>
+    /// <summary>
+    /// The static fields of plain values as a freshly loaded copy of the assemblies holds them, and the static
+    /// collections that start empty.
+    /// </summary>
     static List<(FieldInfo, object)> FirstValues()
     {
         if (firstValues != null) return firstValues;
@@ -40,7 +49,8 @@ public abstract class GameTest
                 {
                     if (f.IsLiteral || f.IsInitOnly) continue;
                     object value = f.GetValue(null);
-                    if (value != null && !(value is string) && !value.GetType().IsPrimitive && !value.GetType().IsEnum) continue;
+                    bool emptyCollection = value is IEnumerable items && !(value is string) && !items.GetEnumerator().MoveNext();
+                    if (value != null && !(value is string) && !value.GetType().IsPrimitive && !value.GetType().IsEnum && !emptyCollection) continue;
                     FieldInfo target = live.GetType(type.FullName)?.GetField(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
                     if (target != null) firstValues.Add((target, value));
                 }

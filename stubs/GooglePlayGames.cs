@@ -120,7 +120,7 @@ namespace GooglePlayGames
             {
                 signedIn = PlayGamesPlatform.AccountPresent
                     && Application.internetReachability != NetworkReachability.NotReachable;
-                PlayGamesPlatform.Log("Authenticate: " + signedIn);
+                Engine.Print("Sign-in: " + (signedIn ? "signed in" : "failed"));
                 callback(signedIn);
             });
         }

@@ -42,7 +42,9 @@ namespace PlayFab
         {
             Engine.NextFrame(() =>
             {
-                if (Application.internetReachability == NetworkReachability.NotReachable)
+                bool online = Application.internetReachability != NetworkReachability.NotReachable;
+                Engine.Print("PlayFab login by device id: " + (online ? "logged in" : "failed"));
+                if (!online)
                 {
                     errorCallback(new PlayFabError { ErrorMessage = "Cannot reach the server" });
                 }
@@ -61,6 +63,7 @@ namespace PlayFab
         {
             Engine.NextFrame(() =>
             {
+                Engine.Print("PlayFab login by Google: " + (Social.localUser.authenticated ? "logged in" : "failed"));
                 if (Social.localUser.authenticated)
                 {
                     resultCallback(new LoginResult { PlayFabId = GOOGLE_ID_PREFIX + Social.localUser.id });

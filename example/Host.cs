@@ -101,6 +101,8 @@ public static class Host
             Vector3 p = g.transform.position, s = g.transform.localScale;
             var line = new StringBuilder(string.Format(CultureInfo.InvariantCulture,
                 "#{0} {1} ({2:0.0}, {3:0.0}) scale ({4:0.00}, {5:0.00})", g.GetInstanceID(), g.name, p.x, p.y, s.x, s.y));
+            float turn = g.transform.localEulerAngles.z;
+            if (turn != 0) line.Append(string.Format(CultureInfo.InvariantCulture, " rotation {0:0.0}", turn));
             string text = g.GetComponent<TextMeshProUGUI>()?.text ?? g.GetComponent<Text>()?.text;
             if (!string.IsNullOrEmpty(text)) line.Append(" text \"" + text.Replace("\n", "\\n") + "\"");
             Sprite sprite = g.GetComponent<SpriteRenderer>()?.sprite ?? g.GetComponent<Image>()?.sprite;

@@ -95,6 +95,12 @@ public static class Host
                 "player: playing {0}, angle {1:0.0}, score {2}, multiplier x{3}, best {4}, day's best {5}, highest leap {6}, highest multiplier x{7}",
                 player.isPlaying(), player.playerAngle, player.getScore(), player.getScoreMultiplier(), player.getHighestScore(),
                 player.getHighestScoreDaily(), player.getHighestDistanceAllTime(), player.getHighestMultiplierAllTime()));
+            Engine.Print(string.Format(CultureInfo.InvariantCulture,
+                "effects: [{0}] shield {1}, invincible {2}, frames since explosion {3}, spikes {4}, magnet {5}, black hole {6}, gravity {7}",
+                string.Join(" ", player.GetComponents<PickupBehavior>().Select(b => b.GetType().Name)),
+                player.GetComponent<MarioMushroom>()?.hasShield() == true, player.GetComponent<Blast>()?.isInvincible() == true,
+                Player.framesSinceExplosion, Spike.spikesInScene, Player.magnetEnabled, Player.blackHole,
+                GameObject.Find("GravityBoundingCircle")?.GetComponent<GravityEffect>().enabled == true));
         }
         foreach (GameObject g in Engine.Objects.Where(g => g.activeInHierarchy))
         {
@@ -105,7 +111,10 @@ public static class Host
             if (!string.IsNullOrEmpty(text)) line.Append(" text \"" + text.Replace("\n", "\\n") + "\"");
             Sprite sprite = g.GetComponent<SpriteRenderer>()?.sprite ?? g.GetComponent<Image>()?.sprite;
             if (sprite) line.Append(" sprite " + sprite.name);
-            float? alpha = g.GetComponent<CanvasGroup>()?.alpha ?? g.GetComponent<SpriteRenderer>()?.color.a ?? g.GetComponent<Graphic>()?.color.a;
+            MeshRenderer mesh = g.GetComponent<MeshRenderer>();
+            if (mesh) line.Append(mesh.enabled ? " material " + mesh.material?.name : " renderer off");
+            float? alpha = g.GetComponent<CanvasGroup>()?.alpha ?? g.GetComponent<SpriteRenderer>()?.color.a ?? g.GetComponent<Graphic>()?.color.a
+                ?? (mesh && mesh.enabled ? mesh.material?.color.a : null);
             if (alpha != null) line.Append(string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}", alpha));
             Engine.Print(line.ToString());
         }

@@ -318,6 +318,7 @@ public static class GameScene
     static SettingsMenuLogic BuildSettingsMenu(GameObject canvas)
     {
         GameObject menu = Popup("SettingsMenu", canvas);
+        menu.GetComponent<ScaleAnimationPopup>().autoAdjustForTablet = true;
         SettingsMenuLogic logic = menu.AddComponent<SettingsMenuLogic>();
         logic.panelDialog = Obj("SettingsPanel", menu);
         logic.VersionText = Tmp("VersionText", menu);

@@ -8,6 +8,7 @@ using GooglePlayGames;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// The host's part: builds the scene, runs frames and carries out the typed commands. What the device would show
@@ -107,6 +108,8 @@ public static class Host
             if (sprite) line.Append(" sprite " + sprite.name);
             float? alpha = g.GetComponent<CanvasGroup>()?.alpha ?? g.GetComponent<SpriteRenderer>()?.color.a ?? g.GetComponent<Graphic>()?.color.a;
             if (alpha != null) line.Append(string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}", alpha));
+            CameraMotionBlur blur = g.GetComponent<CameraMotionBlur>();
+            if (blur) line.Append(blur.enabled ? " motion blur on" : " motion blur off");
             Engine.Print(line.ToString());
         }
     }

@@ -11,6 +11,11 @@ public class SharingManager : MonoBehaviour {
 		VSSHARE.OnButtonShareIsShareWindow += OnShareWindow;
 	}
 
+	void OnDestroy() {
+		VSSHARE.OnScreenshotTaken -= OnScreenshotTaken;
+		VSSHARE.OnButtonShareIsShareWindow -= OnShareWindow;
+	}
+
 	public void OnShareButtonTapped() {
 		
 		EventManager.Instance.TriggerEvent (new GameEventType.ShareButtonTapped ());

@@ -10,7 +10,7 @@ namespace Billing
         // The price the store shows for every product, already formatted for the user.
         const string LOCALIZED_PRICE = "$1.99";
 
-        static readonly HashSet<string> owned = new HashSet<string>();
+        static HashSet<string> owned = new HashSet<string>();
 
         /// <summary>
         /// Sets the store up for productId and answers its localized price on the next frame.

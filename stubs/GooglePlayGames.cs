@@ -68,7 +68,7 @@ namespace GooglePlayGames
                 achievements.TryGetValue(id, out held);
                 achievements[id] = Math.Max(held, progress);
             }
-            Log("ReportProgress " + id + " " + progress + ": " + success);
+            Engine.Print("ReportProgress " + id + " " + progress + ": " + success);
             Engine.NextFrame(() => callback(success));
         }
 
@@ -83,7 +83,7 @@ namespace GooglePlayGames
                     scores[board] = score;
                 }
             }
-            Log("ReportScore " + board + " " + score + ": " + success);
+            Engine.Print("ReportScore " + board + " " + score + ": " + success);
             Engine.NextFrame(() => callback(success));
         }
 
@@ -93,14 +93,6 @@ namespace GooglePlayGames
                 .Select(entry => (IAchievement)new PlayGamesAchievement(entry.Key, entry.Value))
                 .ToArray();
             Engine.NextFrame(() => callback(loaded));
-        }
-
-        internal static void Log(string message)
-        {
-            if (DebugLogEnabled)
-            {
-                Debug.Log("[Play Games] " + message);
-            }
         }
     }
 

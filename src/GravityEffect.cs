@@ -16,10 +16,6 @@ public class GravityEffect : MonoBehaviour {
 
 	Player player;
 
-	void Awake() {
-		enabled = false;
-	}
-
 	void Start() {
 		player = GameObject.Find("Player").GetComponent<Player>();
 	}

@@ -13,9 +13,7 @@ public class DeathTests : GameTest
     /// <summary>A classic round (tutorial done), 90 frames in.</summary>
     void StartClassicRound()
     {
-        PlayerPrefs.SetInt("tutorial", 1);
-        Engine.LoadScene("Main");
-        Run("frames 1");
+        TutorialPlayedBefore();
         EventManager.Instance.AddListener<GameEventType.PlayerDiedEvent>(e => revivals.Add(e.possibleRevival));
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 90");
     }

@@ -58,6 +58,14 @@ public abstract class GameTest
         return firstValues;
     }
 
+    /// <summary>The start again on an install whose tutorial was played before, so play is a classic round.</summary>
+    protected static void TutorialPlayedBefore()
+    {
+        PlayerPrefs.SetInt("tutorial", 1);
+        Engine.LoadScene("Main");
+        Engine.Frame();
+    }
+
     protected void Run(params string[] commands)
     {
         foreach (string c in commands) Host.Execute(c);

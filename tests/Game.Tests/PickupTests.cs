@@ -11,9 +11,7 @@ public class PickupTests : GameTest
     // A classic round: the tutorial marked done, the scene reloaded.
     void Classic()
     {
-        PlayerPrefs.SetInt("tutorial", 1);
-        Engine.LoadScene("Main");
-        Engine.Frame();
+        TutorialPlayedBefore();
         Random.InitState(4);
         EventManager.Instance.AddListener<GameEventType.PowerupCollectedEvent>(e => collected.Add(e.type));
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 300");

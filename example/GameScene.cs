@@ -175,6 +175,7 @@ public static class GameScene
         MainMenuLogic mainMenuLogic = mainMenu.AddComponent<MainMenuLogic>();
         Label(Btn("PlayButton", mainMenu), "Play");
         mainMenuLogic.dailyIcon = Img("DailyButton", mainMenu);
+        mainMenuLogic.dailyIcon.sprite = new Sprite("DailyIcon");
         mainMenuLogic.dailyIcon.gameObject.AddComponent<Button>();
         Label(mainMenuLogic.dailyIcon.gameObject, "Daily");
         mainMenuLogic.achievementStatText = Tmp("AchievementStat", mainMenu);

@@ -52,13 +52,16 @@ public static class Host
             ? Engine.Objects.FirstOrDefault(g => g.GetInstanceID() == id)
             : GameObject.Find(nameOrId) ?? Engine.Objects.FirstOrDefault(g => g.name == nameOrId);
 
+    /// <summary>The store's answers to a purchase: only billing gives them, no tap or message.</summary>
+    static readonly string[] StoreAnswers = { "Purchaser.GrantItem", "Purchaser.PurcahseFailed" };
+
     static void Call(string objectName, string target, string arg)
     {
         GameObject go = Find(objectName);
         string[] parts = target.Split('.');
         Component c = go ? go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == parts[0]) : null;
         MethodInfo m = c?.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
-        if (m == null)
+        if (m == null || StoreAnswers.Contains(target))
         {
             Engine.Print("cannot call " + objectName + " " + target);
             return;

@@ -12,6 +12,7 @@ public static class DialogAnimation {
 		ScaleAnimationPopup popup = dialog.GetComponent<ScaleAnimationPopup>();
 		if(popup) {
 			popup.ReAppear();
+			scale *= popup.normalScale;
 			if(animate) {
 				dialog.transform.localScale = new Vector3(scale, 0f, 1f);
 			} else {

@@ -14,9 +14,9 @@ public class ObstacleManager : MonoBehaviour {
 	private const float BLACK_CHANCE = 0.2f;
 	// Spawn angles run from this far ahead of the player to this far behind them.
 	private const float MIN_ANGLE_FROM_PLAYER = 45f;
-	// Distance outside the path's radius.
+	// Distance outside the path's radius, no farther than a leap reaches.
 	private const float MIN_DISTANCE_OUTSIDE_PATH = 2f;
-	private const float MAX_DISTANCE_OUTSIDE_PATH = 12f;
+	private const float MAX_DISTANCE_OUTSIDE_PATH = Player.LEAP_HEIGHT;
 	private const int EXPLOSIONS_PER_LEVEL = 20;
 
 	private Player player;

@@ -21,7 +21,7 @@ public class Player : MonoBehaviour {
 
 	// A normal leap: 60 frames in the air, 45 degrees along the path at 0.75 per frame.
 	private const float LEAP_FRAMES = 60f;
-	private const float LEAP_HEIGHT = 8f;
+	public const float LEAP_HEIGHT = 8f;
 
 	// Degrees from +y, clockwise, as Obstacle and Pickup place things.
 	public float playerAngle;

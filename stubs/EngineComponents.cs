@@ -37,14 +37,11 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger = true;
-    }
-    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public class Collider2D : Behaviour { }
+    public class CircleCollider2D : Collider2D { }
+    public class BoxCollider2D : Collider2D { }
     public class PolygonCollider2D : Collider2D { }
-    public class CapsuleCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public class CapsuleCollider2D : Collider2D { }
 
     public class Sprite : Object
     {
@@ -57,8 +54,7 @@ namespace UnityEngine
     }
     public class Texture2D : Object
     {
-        public readonly int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; name = "Texture2D"; }
+        public Texture2D(int width, int height) { name = "Texture2D"; }
     }
 
     public class Renderer : Component
@@ -79,9 +75,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
     }
 
     public class Camera : Behaviour
@@ -125,7 +119,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string id { get; }
         double percentCompleted { get; }
-        bool completed { get; }
     }
 }
 
@@ -152,7 +145,7 @@ namespace UnityEngine.UI
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum TextAlignmentOptions { Center }
 
     public class TextMeshProUGUI : UnityEngine.UI.Graphic
     {

@@ -17,18 +17,15 @@ namespace UnityEngine
         public static float smoothDeltaTime => deltaTime;
         public static float unscaledDeltaTime => FrameSeconds;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
-        internal static void Advance() { time += deltaTime; unscaledTime += FrameSeconds; frameCount++; }
-        internal static void Reset() { timeScale = 1f; time = unscaledTime = 0; frameCount = 0; }
+        internal static void Advance() { time += deltaTime; }
+        internal static void Reset() { timeScale = 1f; time = 0; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum TouchPhase { Began }
+    public enum KeyCode { None, Escape }
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     /// <summary>Input for one frame, set by the host: a touch that begins, the back key.</summary>
@@ -41,7 +38,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (!touch || index != 0) throw new ArgumentException("Index out of bounds.");
-            return new Touch { phase = TouchPhase.Began, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+            return new Touch { phase = TouchPhase.Began };
         }
         public static bool GetKeyDown(KeyCode key) => key == KeyCode.Escape && back;
     }
@@ -60,7 +57,7 @@ namespace UnityEngine
         Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
         Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -110,7 +107,6 @@ namespace UnityEngine
     {
         public static Logger logger = new Logger();
         public static void Log(object message) { if (logger.logEnabled) Engine.Print("log: " + message); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
     }
 
@@ -122,12 +118,8 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Physics2D
@@ -145,12 +137,11 @@ namespace UnityEngine
         }
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { DontShow = -1 }
 
     public static class Handheld
     {
-        static AndroidActivityIndicatorStyle style;
-        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle s) => style = s;
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle s) { }
         public static void StartActivityIndicator() => Engine.Print("activity indicator on");
         public static void StopActivityIndicator() => Engine.Print("activity indicator off");
     }

@@ -131,8 +131,6 @@ namespace GooglePlayGames
 
     public class PlayGamesAchievement : IAchievement
     {
-        const double COMPLETE_PERCENT = 100.0;
-
         public PlayGamesAchievement(string id, double percentCompleted)
         {
             this.id = id;
@@ -142,10 +140,5 @@ namespace GooglePlayGames
         public string id { get; set; }
 
         public double percentCompleted { get; set; }
-
-        public bool completed
-        {
-            get { return percentCompleted >= COMPLETE_PERCENT; }
-        }
     }
 }

@@ -7,7 +7,6 @@ public class ClassicRoundTests : GameTest
 {
     public ClassicRoundTests() => Random.InitState(3);
 
-    static float Radius => Get<CirclePath>("CirclePath").getRadius();
     static bool ColliderOn(Obstacle o) => o.GetComponents<Collider2D>().Any(c => c.enabled);
     static float Z(string name) => Find(name).transform.localEulerAngles.z;
     static string Hit(Obstacle o) => "hit Player " + o.gameObject.GetInstanceID();
@@ -17,18 +16,6 @@ public class ClassicRoundTests : GameTest
     {
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 120", "tap", "frames 500");
         Assert.False(GameManager.tutorialModeOn());
-    }
-
-    // As ObstacleManager spawns one: from the pool through Obstacle.spawn, `ahead` degrees in front of the player,
-    // one unit outside the path.
-    static Obstacle Spawn(float ahead, bool black = false, SpawnParam.ObstacleType type = SpawnParam.ObstacleType.SQUARE)
-    {
-        var p = new SpawnParam { spawnAngle = Mathf.Repeat(Player.playerAngle + ahead, 360), distance = Radius + 1, type = type,
-            superBlack = black, allBlack = black, scale = Vector3.one, color = Color.white };
-        p.pos = new Vector3(Mathf.Sin(p.spawnAngle * Mathf.Deg2Rad), Mathf.Cos(p.spawnAngle * Mathf.Deg2Rad)) * p.distance;
-        Assert.True(PoolManager.obstaclePool.TryGetNextObject(p.pos, Quaternion.identity, out GameObject go));
-        go.GetComponent<Obstacle>().spawn(p, false);
-        return go.GetComponent<Obstacle>();
     }
 
     [Fact]
@@ -63,14 +50,29 @@ public class ClassicRoundTests : GameTest
     }
 
     [Fact]
+    public void WhiteObstaclesComeOnlyWhereALeapReaches()
+    {
+        PlayClassic();
+        float reach = 0;
+        Run("tap");
+        for (int i = 0; i < 70; i++, reach = System.Math.Max(reach, Player.transform.position.magnitude)) Run("frames 1");
+        for (int i = 0; i < 10; i++, Run("frames 400"))
+            foreach (Obstacle white in Active<Obstacle>().Where(o => !o.isSuperBlack))
+            {
+                Assert.True(white.transform.position.magnitude <= reach);
+                white.Explode();
+            }
+    }
+
+    [Fact]
     public void ContactsExplodeNearWhiteObstaclesForPointsTimesTheMultiplier()
     {
         PlayClassic();
         Assert.Equal(2, Player.getScoreMultiplier());
         Player.increaseScore(38); // extra-point circles come from a score of 10
         Obstacle plain = Spawn(60);
-        Obstacle extra = Enumerable.Range(0, 100).Select(_ => Spawn(60, false, SpawnParam.ObstacleType.CIRCLE))
-            .First(o => o.transform.childCount > 0);
+        Obstacle extra = Enumerable.Range(0, 100).Select(_ => Spawn(60, type: SpawnParam.ObstacleType.CIRCLE))
+            .First(o => Engine.Objects.Any(g => g.transform.parent == o.transform));
 
         Run("frames 55", Hit(plain)); // far: its collider is off
         Assert.Equal("no contact", output.Last());
@@ -125,7 +127,7 @@ public class ClassicRoundTests : GameTest
     }
 
     [Fact]
-    public void ATapLeapsOffThePathAndBackAndDeathKeepsTheLongestLeap()
+    public void ATapLeapsOffThePathAndBack()
     {
         PlayClassic();
         int jumps = 0;
@@ -135,16 +137,6 @@ public class ClassicRoundTests : GameTest
         Assert.True(Player.transform.position.magnitude > Radius + 7);
         Run("frames 40");
         Assert.Equal(Radius, Player.transform.position.magnitude, 2);
-
-        // A black obstacle ends the round; the pause button hides until the extra life.
-        Obstacle black = Spawn(60, true);
-        Run("frames 80", Hit(black));
-        Assert.False(Player.isPlaying());
-        Assert.Equal(45, Player.getHighestDistanceAllTime());
-        Assert.False(Shown("PauseButton"));
-        Run("frames 60", "call OptInMenu OptInMenu.VideoPlayButtonPressed", "frames 120");
-        Assert.True(Player.isPlaying());
-        Assert.True(Shown("PauseButton"));
     }
 
     [Fact]

@@ -9,7 +9,6 @@ using Xunit;
 public class DailyTests : GameTest
 {
     const string Daily = "call MainMenu MainMenuLogic.OnDailyPressed";
-    static float Radius => Get<CirclePath>("CirclePath").getRadius();
 
     // A best of 250 arranged before the scene loads; the daily unlocks on a death in the first round (after the
     // tutorial's loop); the game-over screen quits to the menu.
@@ -18,21 +17,8 @@ public class DailyTests : GameTest
         EncryptedPlayerPrefs.SetInt("highscore", 250);
         Host.Start();
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 80", "tap", "frames 500");
-        Die();
+        GameOver();
         Run("frames 120", "call GameOverMenu GameOverMenuLogic.OnQuitPressed", "frames 1");
-    }
-
-    // An obstacle spawned through the pool as the level spawns them, this far ahead of the player.
-    GameObject Spawn(float ahead, bool black = false, bool extra = false, float spin = 0, float swing = 0)
-    {
-        float a = Player.playerAngle + ahead, r = Radius + 3;
-        var p = new SpawnParam { spawnAngle = a, distance = r, superBlack = black, allBlack = black, forceWorthExtra = extra,
-            angularVelocity = new Vector3(0, 0, spin), movementLength = new Vector2(0, swing), movementSpeed = new Vector2(0, 0.05f),
-            scale = Vector3.one,
-            pos = new Vector3(Mathf.Sin(Mathf.Deg2Rad * a) * r, Mathf.Cos(Mathf.Deg2Rad * a) * r, 0) };
-        PoolManager.obstaclePool.TryGetNextObject(p.pos, Quaternion.identity, out GameObject go);
-        go.GetComponent<Obstacle>().spawn(p, false);
-        return go;
     }
 
     // A pickup as the level lays them out.
@@ -43,11 +29,11 @@ public class DailyTests : GameTest
         return go;
     }
 
-    // Death on a grown black obstacle, the revive declined; ends as the medal dialog or game over is due.
-    void Die()
+    // Death, the revive declined; ends as the medal dialog or game over is due.
+    void GameOver()
     {
-        GameObject black = Spawn(35, black: true);
-        Run("frames 45", "hit Player " + black.GetInstanceID(), "frames 60", "call OptInMenu OptInMenu.KillMeButtonPressed", "frames 31");
+        Die();
+        Run("frames 60", "call OptInMenu OptInMenu.KillMeButtonPressed", "frames 31");
     }
 
     static string Layout() => string.Join(";", Active<Obstacle>()
@@ -73,6 +59,7 @@ public class DailyTests : GameTest
     public void DailyLaysOutTheSameLevelAllDayAndAnotherForAnotherDate()
     {
         Unlock();
+        Assert.Equal("DailyIcon", Get<Image>("DailyButton").sprite.name);
         Run(Daily, "frames 300");
         string today = Layout();
         Assert.True(GameManager.playingDaily && Player.isPlaying());
@@ -99,7 +86,7 @@ public class DailyTests : GameTest
     {
         Unlock();
         Run(Daily, "frames 10");
-        GameObject extra = Spawn(60, extra: true), passed = Spawn(5), moving = Spawn(120, spin: 2, swing: 2);
+        GameObject extra = Spawn(60, 3, type: SpawnParam.ObstacleType.CIRCLE, extra: true).gameObject, passed = Spawn(5, 3).gameObject, moving = Spawn(120, 3, spin: 2, swing: 2).gameObject;
         GameObject star = LayOutPickup(Pickup.EffectType.Star, 60), mega = LayOutPickup(Pickup.EffectType.MegaJump, 150);
         Vector3 passedAt = passed.transform.position, pickupAt = LayOutPickup(Pickup.EffectType.Magnet, 5).transform.position;
         Run("frames 40");
@@ -121,7 +108,7 @@ public class DailyTests : GameTest
         for (int i = 0; i < 130; i++)
         {
             Run("frames 1");
-            angles[i] = Mathf.Atan2(mega.transform.position.x, mega.transform.position.y) * Mathf.Rad2Deg;
+            angles[i] = (float)Math.Atan2(mega.transform.position.x, mega.transform.position.y) * Mathf.Rad2Deg;
             distances[i] = moving.transform.position.magnitude;
         }
         Assert.InRange(angles.Max() - angles.Min(), 13.5f, 14.1f);
@@ -142,14 +129,14 @@ public class DailyTests : GameTest
         EncryptedPlayerPrefs.SetInt("stars_earned", 9);
         Unlock();
         Run(Daily);
-        Die();
+        GameOver();
         Run("frames 120");
         Assert.False(Shown("RewardMedalDialog"));
         Assert.Equal("Score 75 to earn the next star", Get<TextMeshProUGUI>("NextChallengeText").text);
 
         Run("call GameOverMenu GameOverMenuLogic.OnQuitPressed", "frames 1", Daily);
         Player.increaseScore(160);
-        Die();
+        GameOver();
         Assert.True(Shown("RewardMedalDialog"));
         Assert.Equal("filledStar filledStar emptyStar", string.Join(" ", new[] { "Star1", "Star2", "Star3" }.Select(s => Get<Image>(s).sprite.name)));
         Assert.Equal("You earned two stars!", Get<TextMeshProUGUI>("RewardText").text);
@@ -169,7 +156,7 @@ public class DailyTests : GameTest
         Run("set online false");
         Unlock();
         Run(Daily);
-        Die();
+        GameOver();
         Run("frames 120", "call GameOverMenu GameOverMenuLogic.LeaderboardClicked", "frames 90");
         Assert.True(Shown("PlayFabError"));
         Run("call GameOverMenu GameOverMenuLogic.PlayFabErrorDismiss", "frames 30");

@@ -18,19 +18,6 @@ public class DeathTests : GameTest
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 90");
     }
 
-    /// <summary>Spawns a black obstacle on the path ahead, as ObstacleManager does, and runs into it.</summary>
-    void Die()
-    {
-        float a = Player.playerAngle + 26;
-        var p = new SpawnParam { superBlack = true, allBlack = true, type = SpawnParam.ObstacleType.SQUARE, scale = Vector3.one,
-            color = Color.white, rot = Quaternion.identity, spawnAngle = a, distance = 26 };
-        p.pos = new Vector3(Mathf.Sin(a * Mathf.Deg2Rad), Mathf.Cos(a * Mathf.Deg2Rad), 0) * 26;
-        Assert.True(PoolManager.obstaclePool.TryGetNextObject(p.pos, p.rot, out GameObject black));
-        black.GetComponent<Obstacle>().spawn(p, false);
-        for (int i = 0; i < 120 && Player.isPlaying(); i++) Run("frames 1", "hit Player " + black.GetInstanceID());
-        Assert.False(Player.isPlaying());
-    }
-
     float OptInAlpha => Get<CanvasGroup>("OptInMenu").alpha;
 
     [Fact]

@@ -76,6 +76,33 @@ public abstract class GameTest
     protected static Player Player => Get<Player>("Player");
     protected static bool Shown(string name) => GameObject.Find(name);
 
+    protected static float Radius => Get<CirclePath>("CirclePath").getRadius();
+
+    /// <summary>
+    /// An obstacle from the pool through Obstacle.spawn, as ObstacleManager and the daily level spawn them: `ahead`
+    /// degrees in front of the player, `outside` units outside the path.
+    /// </summary>
+    protected static Obstacle Spawn(float ahead, float outside = 1, bool black = false, SpawnParam.ObstacleType type = SpawnParam.ObstacleType.SQUARE,
+        bool extra = false, float spin = 0, float swing = 0)
+    {
+        float a = Player.playerAngle + ahead, r = Radius + outside;
+        var p = new SpawnParam { spawnAngle = a, distance = r, type = type, superBlack = black, allBlack = black, forceWorthExtra = extra,
+            angularVelocity = new Vector3(0, 0, spin), movementLength = new Vector2(0, swing), movementSpeed = new Vector2(0, 0.05f),
+            scale = Vector3.one, color = Color.white, rot = Quaternion.identity,
+            pos = new Vector3(Mathf.Sin(a * Mathf.Deg2Rad), Mathf.Cos(a * Mathf.Deg2Rad), 0) * r };
+        Assert.True(PoolManager.obstaclePool.TryGetNextObject(p.pos, p.rot, out GameObject go));
+        go.GetComponent<Obstacle>().spawn(p, false);
+        return go.GetComponent<Obstacle>();
+    }
+
+    /// <summary>A black obstacle spawned on the path ahead, and the player run into it.</summary>
+    protected void Die()
+    {
+        Obstacle black = Spawn(26, black: true);
+        for (int i = 0; i < 120 && Player.isPlaying(); i++) Run("frames 1", "hit Player " + black.gameObject.GetInstanceID());
+        Assert.False(Player.isPlaying());
+    }
+
     /// <summary>The active objects that carry a component of this type.</summary>
     protected static List<T> Active<T>() where T : Component =>
         Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();

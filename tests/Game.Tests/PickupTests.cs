@@ -34,7 +34,7 @@ public class PickupTests : GameTest
         Vector3 p = Player.transform.position;
         Obstacle o = Active<Obstacle>().First(x => x.isSuperBlack == black && !x.isGrowing
             && x.currentType != SpawnParam.ObstacleType.TUBE && (x.transform.position - p).magnitude > 12);
-        o.transform.position = p + p.normalized * distance;
+        o.transform.position = p + p * (distance / p.magnitude);
         Run("frames 1");
         return o;
     }
@@ -55,9 +55,9 @@ public class PickupTests : GameTest
         for (int i = 0; i < 600 && Active<Pickup>().Count == 0; i++) Run("frames 1");
         Pickup pickup = Active<Pickup>().Single();
         Vector3 pos = pickup.transform.position;
-        bool blackHole = pickup.GetComponentInChildren<SpriteRenderer>().sprite.name == "BlackHole";
+        bool blackHole = pickup.gameObject.GetComponentInChildren<SpriteRenderer>().sprite.name == "BlackHole";
         Assert.InRange(pos.magnitude, blackHole ? 45 : 10, blackHole ? 55 : 40);
-        float angle = Mathf.Atan2(pos.x, pos.y) * Mathf.Rad2Deg;
+        float angle = (float)System.Math.Atan2(pos.x, pos.y) * Mathf.Rad2Deg;
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(angle, Player.playerAngle)) >= 24);
 
         Hit(pickup);
@@ -74,6 +74,20 @@ public class PickupTests : GameTest
     }
 
     [Fact]
+    public void AFullPoolGivesItsOldestPickupForTheNext()
+    {
+        Classic();
+        Run("frames 150"); // one pickup every 7 s
+        Pickup oldest = Active<Pickup>().Single();
+        Run("frames 4620");
+        Assert.Equal(12, Active<Pickup>().Count);
+        Vector3 at = oldest.transform.position;
+        Run("frames 420");
+        Assert.Equal(12, Active<Pickup>().Count);
+        Assert.NotEqual(at, oldest.transform.position);
+    }
+
+    [Fact]
     public void SetTypeKeepsPickupsApartAndSwapsMegaJumpAndBlackHole()
     {
         Classic();
@@ -86,7 +100,7 @@ public class PickupTests : GameTest
             Pickup p = go.GetComponent<Pickup>();
             p.setType(asked, false);
             float d = p.transform.position.magnitude;
-            string got = p.GetComponentInChildren<SpriteRenderer>().sprite.name;
+            string got = p.gameObject.GetComponentInChildren<SpriteRenderer>().sprite.name;
             if (got == "BlackHole") Assert.True(asked == E.BlackHole ? d >= 45 && d < 55 : asked == E.MegaJump && d >= 35);
             else if (got == "MegaJump") Assert.True(asked == E.MegaJump || d < 20);
             else Assert.InRange(d, 9.9f, 40);
@@ -198,7 +212,7 @@ public class PickupTests : GameTest
         for (int i = 0; i < 150; i++)
         {
             Run("frames 1");
-            highest = Mathf.Max(highest, Player.transform.position.magnitude);
+            highest = System.Math.Max(highest, Player.transform.position.magnitude);
         }
         return highest;
     }

@@ -19,15 +19,6 @@ public class PresentationTests : GameTest
 
     static string Text(string name) => Get<TMPro.TextMeshProUGUI>(name).text;
 
-    /// <summary>A black contact: an active obstacle made black, its collider on, reported against the player.</summary>
-    void Die()
-    {
-        Obstacle o = Active<Obstacle>().First();
-        o.isSuperBlack = true;
-        o.GetComponent<CircleCollider2D>().enabled = true;
-        Run("hit Player " + o.gameObject.GetInstanceID());
-    }
-
     [Fact]
     public void TutorialPlacesAPickupGivesAnotherGoAndEndsAfterTheFirstLoop()
     {
@@ -35,7 +26,7 @@ public class PresentationTests : GameTest
         Assert.True(Shown("SpeechBubble"));
         Assert.False(Shown("PauseButton"));
         Pickup pickup = Assert.Single(Active<Pickup>());
-        Assert.True(Vector3.Distance(TutorialManager.getNextSpawnPoint(), pickup.transform.position) < 0.01f);
+        Assert.True((TutorialManager.getNextSpawnPoint() - pickup.transform.position).magnitude < 0.01f);
 
         Run("frames 12", "tap", "frames 1");
         Assert.True(Shown("SpeechBubble"));
@@ -108,12 +99,21 @@ public class PresentationTests : GameTest
     }
 
     [Fact]
-    public void LocaleReadoutShowsTheMachinesLocale()
+    public void LocaleReadoutShowsTheDevicesLocale()
     {
-        var region = RegionInfo.CurrentRegion;
-        string language = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-        Assert.Equal(string.Format("LANGUAGE ID: {0}_{1} \nLANGUAGE: {0} \n REGION: {1} \n CURRENCY CODE: {2} \n CURRENCY SYMBOL: {3}",
-            language, region.TwoLetterISORegionName, region.ISOCurrencySymbol, region.CurrencySymbol), Get<Text>("LocaleText").text);
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            CultureInfo.CurrentCulture.ClearCachedData();
+            Host.Start();
+            Assert.Equal("LANGUAGE ID: de_DE \nLANGUAGE: de \n REGION: DE \n CURRENCY CODE: EUR \n CURRENCY SYMBOL: €", Get<Text>("LocaleText").text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = machine;
+            CultureInfo.CurrentCulture.ClearCachedData();
+        }
     }
 
     [Fact]
@@ -128,6 +128,8 @@ public class PresentationTests : GameTest
         Assert.True(Shown("SettingsMenu") && settings.localScale.y < 0.8f);
         Run("frames 10");
         Assert.False(Shown("SettingsMenu"));
+        Run("call SettingsMenu SettingsMenuLogic.OnSettingsButtonPressed", "frames 40");
+        Assert.Equal(0.8f, settings.localScale.x);
 
         GameManager.tutorialFinished();
         Run("call MainMenu MainMenuLogic.OnPlayPressed", "frames 60");

@@ -10,10 +10,10 @@ public class ServicesTests : GameTest
 {
     const string ShareEnd = " points! Can you beat me? #LeapOn game.example/leapon";
 
-    // Puts a grown obstacle on the player and reports the contact, as physics would.
-    void Touch(bool black)
+    // Puts a grown white obstacle on the player and reports the contact, as physics would.
+    void Touch()
     {
-        Obstacle o = Active<Obstacle>().First(x => x.isSuperBlack == black && !x.isGrowing);
+        Obstacle o = Active<Obstacle>().First(x => !x.isSuperBlack && !x.isGrowing);
         o.transform.position = Player.transform.position;
         Run("frames 1", "hit Player " + o.gameObject.GetInstanceID());
     }
@@ -24,8 +24,8 @@ public class ServicesTests : GameTest
         GameManager.tutorialFinished();
         UnityEngine.Random.InitState(7);
         Run("call MainMenu MainMenuLogic." + round, "frames 400");
-        Touch(false);
-        Touch(true);
+        Touch();
+        Die();
         Run("call OptInMenu OptInMenu.KillMeButtonPressed", "frames " + framesAfter);
         Assert.True(Shown("GameOverMenu"));
     }
@@ -79,6 +79,14 @@ public class ServicesTests : GameTest
         Assert.Contains("Store restore: 0 product(s) found", output);
         Assert.True(Shown("PurchaseFailed"));
         Assert.False(Shown("PurchaseRestore") || Shown("PurchaseSuccessful") || Purchaser.hasBoughtGame());
+    }
+
+    [Fact]
+    public void TheStartCannotGiveTheStoresAnswer()
+    {
+        Run("call Purchaser Purchaser.GrantItem", "frames 30");
+        Assert.Contains("cannot call Purchaser Purchaser.GrantItem", output);
+        Assert.False(Shown("PurchaseSuccessful") || Purchaser.hasBoughtGame());
     }
 
     [Fact]

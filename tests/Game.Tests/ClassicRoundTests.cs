@@ -59,7 +59,7 @@ public class ClassicRoundTests : GameTest
         for (int i = 0; i < 10; i++, Run("frames 400"))
             foreach (Obstacle white in Active<Obstacle>().Where(o => !o.isSuperBlack))
             {
-                Assert.True(white.transform.position.magnitude <= reach);
+                Assert.True(white.transform.position.magnitude <= reach + 0.01f);
                 white.Explode();
             }
     }

@@ -19,8 +19,7 @@ public class StartTests : GameTest
         Assert.False(Shown("SpeechBubble"));
         Assert.True(Shown("PauseButton"));
         Assert.True(Player.playerAngle > 100);
-        float radius = Get<CirclePath>("CirclePath").getRadius();
         Assert.NotEmpty(Active<Obstacle>());
-        Assert.All(Active<Obstacle>(), o => Assert.True(o.transform.position.magnitude > radius));
+        Assert.All(Active<Obstacle>(), o => Assert.True(o.transform.position.magnitude > Radius));
     }
 }

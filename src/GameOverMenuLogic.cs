@@ -315,6 +315,9 @@ public class GameOverMenuLogic : MonoBehaviour {
 			}
 		}
 		timeBeforeFadeIn += AdManager.GameOverMenuDelaySeconds;
+		if(timeBeforeFadeIn <= 0) {
+			EventManager.Instance.TriggerEvent(new GameEventType.GameOverMenuBeginDispaly());
+		}
 
 		Color backgroundColor = Camera.main.backgroundColor * 0.5f;
 		backgroundColor = new Color(backgroundColor.r, backgroundColor.g, backgroundColor.b, 0.75f);

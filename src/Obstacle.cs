@@ -184,6 +184,7 @@ public class Obstacle : MonoBehaviour
         {
             innerCircle.SetActive(false);
             innerCircle.transform.SetParent(null);
+            innerCircle = null;
         }
     }
 
@@ -638,9 +639,8 @@ public class Obstacle : MonoBehaviour
         else
         {
             alpha = 1f;
+            GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
         }
-
-        GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
 
 
 

@@ -104,6 +104,8 @@ public class OptInMenu : MonoBehaviour
 			noThanksButton.GetComponent<AnimatedScaleButton>().enabled = true;
 			playVideoButton.transform.localScale = new Vector3(1, 1, 1);
 			noThanksButton.transform.localScale = new Vector3(1, 1, 1);
+			playVideoButton.SetActive(true);
+			noThanksButton.SetActive(true);
 			playVideoButton.GetComponent<Button>().interactable = true;
 			noThanksButton.GetComponent<Button>().interactable = true;
 			timeSinceHitPlayVideo = 0;
@@ -135,7 +137,7 @@ public class OptInMenu : MonoBehaviour
 			// Multiplying by 60 keeps the per-frame step tuned for 60 fps: 0.05 per frame fades
 			// out in about 20 frames.
 			canvasGroup.alpha -= 0.05f * Time.unscaledDeltaTime * 60f;
-			if (canvasGroup.alpha < 0)
+			if (canvasGroup.alpha <= 0)
 			{
 				canvasGroup.alpha = 0;
 				removeScreen = false;

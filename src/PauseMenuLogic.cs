@@ -66,8 +66,10 @@ public class PauseMenuLogic : MonoBehaviour {
 			// moving.
 			Time.timeScale = 0;
 			settingsButton.gameObject.SetActive(true);
-			AndroidJavaClass jc = new AndroidJavaClass("com.crazy.craft.Ads");
-			jc.CallStatic("showInterstitial", "interPause");
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.crazy.craft.Ads"))
+			{
+				jc.CallStatic("showInterstitial", "interPause");
+			}
 		}
 	}
 

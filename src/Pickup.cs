@@ -140,6 +140,7 @@ public class Pickup : MonoBehaviour {
 	public void setType(EffectType et, bool spawnClose, bool spawnNextToPlayer = false, float useAngle = -1, float useDistance=-1)
 	{
 		tempAngle = 0;
+		movementLength = Vector3.zero;
 		timeUntilExpires = -1;
 		spawnPlayerAngleDiff = useAngle - playerComp.playerAngle;
 		mDist = useDistance;

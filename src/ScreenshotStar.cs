@@ -12,13 +12,15 @@ public class ScreenshotStar : MonoBehaviour {
     }
 
     /// <summary>
-    /// Refreshed on every enable. This method only ever activates a star object; it never
-    /// deactivates one.
+    /// Refreshed on every enable: only the star set of this tournament's medal stays active.
     /// </summary>
     private void OnEnable() {
         Player player = GameObject.Find("Player").GetComponent<Player>();
 
         Player.MedalType medal = player.medalAchievedThisTournament();
+        oneStar.SetActive(false);
+        twoStars.SetActive(false);
+        threeStars.SetActive(false);
 
         // Both decorations are first placed at y 100. Only the no-medal branch brings them back,
         // to y 0 and y 175.

@@ -34,9 +34,10 @@ public class SettingsMenuLogic : MonoBehaviour {
     }
 
     void OnBackButtonPressed(GameEventType.BackButtonPressed e) {
-        EventManager.Instance.TriggerEvent(new GameEventType.SettingsMenuClosed());
-        gameObject.DisableWithAnimation();
-
+        if (gameObject.activeInHierarchy) {
+            EventManager.Instance.TriggerEvent(new GameEventType.SettingsMenuClosed());
+            gameObject.DisableWithAnimation();
+        }
     }
 
     /// <summary>

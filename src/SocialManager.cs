@@ -232,6 +232,12 @@ public class SocialManager : MonoBehaviour
         checkForSync(Phase15);
         checkForSync(Phase20);
         checkForSync(SuperJump);
+        checkForSync(EarnedBronzeStar);
+        checkForSync(EarnedSilverStar);
+        checkForSync(EarnedGoldStar);
+        checkForSync(Earned10Stars);
+        checkForSync(Earned25Stars);
+        checkForSync(Earned50Stars);
     }
 
 
@@ -283,7 +289,7 @@ public class SocialManager : MonoBehaviour
             PlayFabManager.Instance.LoginWithDeviceID();
         }
 
-        else if (success || Social.localUser.authenticated) {
+        if (success || Social.localUser.authenticated) {
 
             //time to login to playfab
             PlayFabManager.Instance.LoginWithGooglePlay();
@@ -438,7 +444,7 @@ public class SocialManager : MonoBehaviour
         {
             if (success)
             {
-                PlayerPrefs.SetInt(name, 1);
+                PlayerPrefs.SetInt(name, UNLOCKED_ACHIEVEMENT_ONLINE);
             }
             else
             {
@@ -589,51 +595,51 @@ public class SocialManager : MonoBehaviour
             {
                 checkForAchievement(Scored50);
             }
-            else if (lastScore < 100 && player.getScore() >= 100)
+            if (lastScore < 100 && player.getScore() >= 100)
             {
                 checkForAchievement(Scored100);
             }
-            else if (lastScore < 250 && player.getScore() >= 250)
+            if (lastScore < 250 && player.getScore() >= 250)
             {
                 checkForAchievement(Scored250);
             }
-            else if (lastScore < 500 && player.getScore() >= 500)
+            if (lastScore < 500 && player.getScore() >= 500)
             {
                 checkForAchievement(Scored500);
             }
-            else if (lastScore < 750 && player.getScore() >= 750)
+            if (lastScore < 750 && player.getScore() >= 750)
             {
                 checkForAchievement(Scored750);
             }
-            else if (lastScore < 1000 && player.getScore() >= 1000)
+            if (lastScore < 1000 && player.getScore() >= 1000)
             {
                 checkForAchievement(Scored1000);
             }
-            else if (lastScore < 1500 && player.getScore() >= 1500)
+            if (lastScore < 1500 && player.getScore() >= 1500)
             {
                 checkForAchievement(Scored1500);
             }
-            else if (lastScore < 2000 && player.getScore() >= 2000)
+            if (lastScore < 2000 && player.getScore() >= 2000)
             {
                 checkForAchievement(Scored2000);
             }
-            else if (lastScore < 2500 && player.getScore() >= 2500)
+            if (lastScore < 2500 && player.getScore() >= 2500)
             {
                 checkForAchievement(Scored2500);
             }
-            else if (lastScore < 3000 && player.getScore() >= 3000)
+            if (lastScore < 3000 && player.getScore() >= 3000)
             {
                 checkForAchievement(Scored3000);
             }
-            else if (lastScore < 4000 && player.getScore() >= 4000)
+            if (lastScore < 4000 && player.getScore() >= 4000)
             {
                 checkForAchievement(Scored4000);
             }
-            else if (lastScore < 5000 && player.getScore() >= 5000)
+            if (lastScore < 5000 && player.getScore() >= 5000)
             {
                 checkForAchievement(Scored5000);
             }
-            else if (lastScore < 10000 && player.getScore() >= 10000)
+            if (lastScore < 10000 && player.getScore() >= 10000)
             {
                 checkForAchievement(Scored10000);
             }

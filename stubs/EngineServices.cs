@@ -147,10 +147,12 @@ namespace UnityEngine
     }
 
     /// <summary>Prints each Java call; the ad bridge's calls also go to its stand-in.</summary>
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
+        // Releases the engine's handle to the Java class; the stand-in holds none.
+        public void Dispose() { }
         public void CallStatic(string methodName, params object[] args)
         {
             Engine.Print("Java " + className + "." + methodName + "(" + string.Join(", ", args) + ")");

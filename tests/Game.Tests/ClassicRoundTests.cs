@@ -90,6 +90,11 @@ public class ClassicRoundTests : GameTest
         Assert.Equal(new[] { "+2", "+10" }, Active<PointsText>().Select(p => p.GetComponent<TextMeshProUGUI>().text));
         Assert.Equal(1, PlayerPrefs.GetInt("YOUR_ACHIEVEMENT_ID_SCORED_50", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("numUnlocked", 0));
+
+        Player.increaseScore(200);
+        Spawn(60).Explode(); // one increase past 100 and 250 earns both
+        Assert.Equal(1, PlayerPrefs.GetInt("YOUR_ACHIEVEMENT_ID_SCORED_250", 0));
+        Assert.Equal(3, PlayerPrefs.GetInt("numUnlocked", 0));
     }
 
     [Fact]

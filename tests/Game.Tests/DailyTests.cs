@@ -97,6 +97,15 @@ public class DailyTests : GameTest
         Assert.Equal(score + 5 * Player.getScoreMultiplier(), Player.getScore());
         Assert.True(Player.GetComponent<Blast>().isInvincible());
         Assert.False(extra.activeSelf || circle.activeSelf);
+
+        // An extra obstacle fading out lets go of its circle once; the next spawn's circle stays with it.
+        Obstacle fading = Spawn(200, 3, type: SpawnParam.ObstacleType.CIRCLE, extra: true);
+        fading.suckedIn = true;
+        Run("frames 1");
+        Assert.False(circle.activeSelf);
+        Obstacle next = Spawn(220, 3, type: SpawnParam.ObstacleType.CIRCLE, extra: true);
+        Run("frames 2");
+        Assert.True(circle.activeSelf && circle.transform.parent == next.transform);
         Run("frames 120");
         Assert.False(Player.GetComponent<Blast>().isInvincible());
 

@@ -51,11 +51,17 @@ public class ServicesTests : GameTest
         Assert.True(Get<Button>("SettingsLeaderboardButton").interactable);
         Assert.Equal(1f, Get<Image>("SettingsAchievementButton").color.a);
         Assert.False(Shown("LoadingIcons"));
+        Assert.True(Shown("NotAuthenticated")); // the tapped sign-in failed
+        Assert.Equal(0, PlayerPrefs.GetInt("attempt-sign-in"));
 
         Run("set online false", "call Main SocialManager.showAchievements", "frames 30");
         Assert.True(Shown("NotAuthenticated"));
         Run("back", "frames 60");
         Assert.False(Shown("SettingsMenu") || Shown("NotAuthenticated"));
+        bool closed = false;
+        EventManager.Instance.AddListener<GameEventType.SettingsMenuClosed>(e => closed = true);
+        Run("back", "frames 1");
+        Assert.False(closed);
     }
 
     [Fact]
@@ -104,13 +110,15 @@ public class ServicesTests : GameTest
     public void SignInSyncsAchievementsLoadsTheirCountAndReportsBests()
     {
         PlayerPrefs.SetInt("YOUR_ACHIEVEMENT_ID_LEVEL_5", 1);
+        PlayerPrefs.SetInt("YOUR_ACHIEVEMENT_ID_EARNED_GOLD_STAR", 1); // earned offline
         Run("set signin true", "frames 3");
         Assert.Contains("PlayFab login by Google: logged in", output);
         Assert.Contains("ReportProgress YOUR_ACHIEVEMENT_ID_LEVEL_5 100: True", output);
+        Assert.Contains("ReportProgress YOUR_ACHIEVEMENT_ID_EARNED_GOLD_STAR 100: True", output);
         Assert.Equal(2, PlayerPrefs.GetInt("YOUR_ACHIEVEMENT_ID_LEVEL_5"));
         Assert.Equal("0", Get<TextMeshProUGUI>("AchievementStat").text);
         Run("call Main SocialManager.showAchievements", "frames 3");
-        Assert.Equal("1", Get<TextMeshProUGUI>("AchievementStat").text);
+        Assert.Equal("2", Get<TextMeshProUGUI>("AchievementStat").text);
 
         PlayAndDie();
         Assert.Contains("ReportScore YOUR_LEADERBOARD_ID_HIGH_SCORES 1: True", output);

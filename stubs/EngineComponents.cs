@@ -88,7 +88,7 @@ namespace UnityEngine
     {
         float opacity = 1f;
         // The engine keeps a group's opacity within 0 to 1.
-        public float alpha { get { return opacity; } set { opacity = Math.Clamp(value, 0f, 1f); } }
+        public float alpha { get { return opacity; } set { opacity = Mathf.Clamp(value, 0f, 1f); } }
     }
 
     /// <summary>Hands its calls to the active platform, set by the platform's Activate.</summary>

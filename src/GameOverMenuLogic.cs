@@ -173,13 +173,13 @@ public class GameOverMenuLogic : MonoBehaviour {
 		numStats = list.Count;
 
 		if(numStats == 0) {
-			int pointsToNextMedal = 75;
+			int pointsToNextMedal = Player.BRONZE_SCORE;
 			Player.MedalType medal = player.medalAchievedThisTournament();
 			if(medal != Player.MedalType.GOLD) {
 				if(medal == Player.MedalType.BRONZE) {
-					pointsToNextMedal = 150;
+					pointsToNextMedal = Player.SILVER_SCORE;
 				} else if(medal == Player.MedalType.SILVER) {
-					pointsToNextMedal = 250;
+					pointsToNextMedal = Player.GOLD_SCORE;
 				}
 				nextChallengeText.text = LocalizationManager.Score + " " + pointsToNextMedal + " " + LocalizationManager.ToEarnNextStar;
 				NextChallengeStat.SetActive(true);

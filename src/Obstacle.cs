@@ -406,8 +406,8 @@ public class Obstacle : MonoBehaviour
     {
         // Angle in degrees, with 0 along +y and increasing clockwise. Angle 90 at distance 10
         // gives (10, 0).
-        float xPos = Mathf.Sin(0.0174532925f * newAngle) * _distance;
-        float yPos = Mathf.Cos(0.0174532925f * newAngle) * _distance;
+        float xPos = Mathf.Sin(Mathf.Deg2Rad * newAngle) * _distance;
+        float yPos = Mathf.Cos(Mathf.Deg2Rad * newAngle) * _distance;
 
 
         rb.MovePosition(new Vector2(xPos, yPos));

@@ -505,15 +505,15 @@ public class SocialManager : MonoBehaviour
     {
         int numStars = player.getNumStarsEarned();
 
-        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= 75)
+        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= Player.BRONZE_SCORE)
         {
             checkForAchievement(EarnedBronzeStar);
         }
-        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= 150)
+        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= Player.SILVER_SCORE)
         {
             checkForAchievement(EarnedSilverStar);
         }
-        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= 250)
+        if (player.earnedStarThisRound() && player.getHighestScoreDaily() >= Player.GOLD_SCORE)
         {
             checkForAchievement(EarnedGoldStar);
         }

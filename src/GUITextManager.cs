@@ -61,16 +61,16 @@ public class GUITextManager : MonoBehaviour {
 			if(yPos > targetY) {
 				// Eases toward targetY by 2.5% of the remaining gap per 60 fps frame, scaled by
 				// unscaled time so the popup still moves while the game is paused or slowed.
-				yPos += (targetY - yPos) * 2.5e-2f * Time.unscaledDeltaTime * 60;
+				yPos += (targetY - yPos) * 0.025f * Time.unscaledDeltaTime * 60;
 			}
 			if(timeLeft > 0) {
 				if(yScale < 1.0f) {
-					yScale += (1.0f - yScale) * 9e-2f * Time.unscaledDeltaTime * 60;
+					yScale += (1.0f - yScale) * 0.09f * Time.unscaledDeltaTime * 60;
 				}
 				if(yScale > 1.0f) {
 					yScale = 1.0f;
 				}
-				alpha += 3.3e-2f * Time.unscaledDeltaTime * 60;
+				alpha += 0.033f * Time.unscaledDeltaTime * 60;
 				if(alpha > 0.85f) {
 					alpha = 0.85f;
 				}
@@ -78,9 +78,9 @@ public class GUITextManager : MonoBehaviour {
 				// Fade-out phase: scale grows and alpha drops about 0.033 per 60 fps frame, so
 				// from 0.85 it vanishes in roughly 26 frames.
 				if(alpha > 0) {
-					yScale += 3e-2f * Time.unscaledDeltaTime * 60;
+					yScale += 0.03f * Time.unscaledDeltaTime * 60;
 					xScale = yScale;
-					alpha -= 3.3e-2f * Time.unscaledDeltaTime * 60;
+					alpha -= 0.033f * Time.unscaledDeltaTime * 60;
 					if(alpha <= 0) {
 						alpha = 0;
 						NewMultiplierText.gameObject.SetActive(false);

@@ -433,7 +433,7 @@ public class GameOverMenuLogic : MonoBehaviour {
 			timeBeforeFadeIn = 0;
 			CanvasGroup group = this.gameObject.GetComponent<CanvasGroup>();
 			if(group.alpha < 1) {
-				group.alpha += 2e-2f;
+				group.alpha += 0.02f;
 				if(group.alpha >= 1) {
 					group.alpha = 1;
 					if(AutoLoadScreenshot()) {
@@ -449,12 +449,11 @@ public class GameOverMenuLogic : MonoBehaviour {
 			valY = StatsPanel.transform.localScale.y;
 			StatsPanel.transform.localScale += new Vector3(0, (1f-valY) * 0.075f, 0);
 
-			restartAlpha += 1.5e-2f;
+			restartAlpha += 0.015f;
 			if(restartAlpha > 1) {
 				restartAlpha = 1;
 			}
 
-			valY = restartButton.transform.localScale.y;
 			restartButton.GetComponent<Image>().color = new Color(1f, 1f, 1f, restartAlpha);
 
 			if(!restartButton.activeInHierarchy) {

@@ -74,7 +74,7 @@ public class RateGameManager : MonoBehaviour {
         int playtime = EncryptedPlayerPrefs.GetInt("playtime", 0);
         // Playtime is in seconds and truncated to whole minutes: 179 gives 2, which is not yet
         // over 2, so 180 is the first value that passes.
-        int playtimeMins = (int)((float)playtime / 60f);
+        int playtimeMins = (int)(playtime / 60f);
 
         int askReview = PlayerPrefs.GetInt("ask_review", 1);
         int askLater = PlayerPrefs.GetInt("ask_later", 0);

@@ -22,7 +22,7 @@ public class ScaleAnimationPopup : MonoBehaviour {
 
         // Wider screens, such as an aspect of 0.75, get a smaller 0.8 scale.
         if (autoAdjustForTablet) {
-            float aspect = (float)Screen.width / (float)Screen.height;
+            float aspect = (float)Screen.width / Screen.height;
             if (aspect > 0.7f) {
                 normalScale = 0.8f;
             }

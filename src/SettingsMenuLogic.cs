@@ -14,7 +14,7 @@ public class SettingsMenuLogic : MonoBehaviour {
 
         // Aspect is clamped to 0.55..0.75 and mapped onto a panel inset of 230..150: the narrowest
         // screens get 230, the widest get 150.
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         
         if (aspect > 0.75f) {
             aspect = 0.75f;

@@ -131,7 +131,7 @@ public class OptInMenu : MonoBehaviour
 	{
 		// Scale shrink per frame; unscaled time keeps it moving while Time.timeScale is 0, e.g. 3
 		// * 0.0167 is about 0.05 per frame at 60 fps.
-		float _temp = 3 * Time.unscaledDeltaTime;
+		float shrinkStep = 3 * Time.unscaledDeltaTime;
 		if (removeScreen)
 		{
 			// Multiplying by 60 keeps the per-frame step tuned for 60 fps: 0.05 per frame fades
@@ -145,7 +145,7 @@ public class OptInMenu : MonoBehaviour
 			}
 			if (!readyToPlayVideo)
 			{
-				noThanksButton.transform.localScale -= new Vector3(_temp, _temp, _temp);
+				noThanksButton.transform.localScale -= new Vector3(shrinkStep, shrinkStep, shrinkStep);
 
 				if (noThanksButton.transform.localScale.x < 0)
 				{
@@ -168,17 +168,17 @@ public class OptInMenu : MonoBehaviour
 			}
 			if (canvasGroup.alpha > 0.5f)
 			{
-				float _temp2 = gameObject.transform.localScale.y;
+				float height = gameObject.transform.localScale.y;
 				// Eases height toward 1 by a tenth of the gap each frame, e.g. 0 to 0.1 to 0.19;
 				// it only approaches 1.
-				gameObject.transform.localScale += new Vector3(0, (1-_temp2)*0.1f, 0);
+				gameObject.transform.localScale += new Vector3(0, (1-height)*0.1f, 0);
 			}
 
 		}
 		if (readyToPlayVideo)
 		{
-			_temp*=0.5f;
-			playVideoButton.transform.localScale -= new Vector3(_temp, _temp, _temp);
+			shrinkStep*=0.5f;
+			playVideoButton.transform.localScale -= new Vector3(shrinkStep, shrinkStep, shrinkStep);
 			if (playVideoButton.transform.localScale.x < 0)
 			{
 				playVideoButton.SetActive(false);

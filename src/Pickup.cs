@@ -42,7 +42,7 @@ public class Pickup : MonoBehaviour {
 	/// <summary>
 	/// Pulse phase starts at -PI/2, where Sin is -1, so the pulse begins at its smallest size.
 	/// </summary>
-	private float a = -Mathf.PI/2;
+	private float pulsePhase = -Mathf.PI/2;
 
 	private float alpha;
 	private float tempAngle;
@@ -363,11 +363,11 @@ public class Pickup : MonoBehaviour {
 			s_min = min;
 		}
 
-		scale = ExtensionMethods.convertToRange(Mathf.Sin(a), -1, 1, s_min, s_max);
+		scale = ExtensionMethods.convertToRange(Mathf.Sin(pulsePhase), -1, 1, s_min, s_max);
 		
 		sprite.transform.localScale = new Vector3(scale, scale);
 		// Fixed step per frame, so pulse speed follows frame rate.
-		a += 0.1f;
+		pulsePhase += 0.1f;
 		
 		if (type == EffectType.Star)
 		{
